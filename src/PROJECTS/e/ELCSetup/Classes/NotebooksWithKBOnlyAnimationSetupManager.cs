@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using AWCC.FX.Core.Code.Win32.Lighting;
+using AWCC.FX.Core.Common;
+using AWCC.FX.Core.Lighting;
+
+namespace ELCSetup.Classes
+{
+    public static class NotebooksWithKBOnlyAnimationSetupManager
+    {
+        public static void SaveAnimations(List<IDeviceManager> devices)
+        {
+            IList<PredefinedAnimation> profileAnimationData = AnimationBuilder.GetProfileAnimationData(devices);
+
+            if(profileAnimationData == null || !profileAnimationData.Any())
+                return;
+
+            var deviceManager = devices.FirstOrDefault(d => d.DeviceType == AWCC.FX.Core.Constant.DeviceType.Keyboard);
+            var lightingManager = deviceManager?.LightingManager;
+
+            if (lightingManager == null)
+                return;
+
+            setStartupAnimation(profileAnimationData, lightingManager, 8u);
+            setDefaultAnimation(profileAnimationData, lightingManager, 19u);
+            saveMacroColors(AnimationBuilder.GetProfileMacroColorData(deviceManager), lightingManager);
+        }
+
+        #region Private Methods
+
+        private static void saveMacroColors(uint[] colors, ILightingManager lightingManager)
+        {
+            if (lightingManager == null || colors == null || colors.Length == 0)
+                return;
+
+            (lightingManager as LightingManager)?.SetColorToMacroLED(colors[0]);
+        }
+
+        private static void setStartupAnimation(IList<PredefinedAnimation> animations, ILightingManager lightingManager, uint animationID)
+        {
+            var animation = animations.FirstOrDefault(a => a.ID == animationID);
+
+            if (animation == null)
+                return;
+
+            var newAnimation = new PredefinedAnimation(animation.ID, "BOOTUP", animation.Capabilities, animation.Direction, animation.Angle, animation.Preview)
+            {
+                Brightness = animation.Brightness,
+                Duration = animation.Duration,
+                Tempo = animation.Tempo
+            };
+
+            lightingManager.SetDefaultPredefinedAnimation(newAnimation);
+        }
+
+        private static void setDefaultAnimation(IList<PredefinedAnimation> animations, ILightingManager lightingManager, uint animationID)
+        {
+            var navi = animations.FirstOrDefault(a => a.ID == animationID);
+
+            if (navi == null)
+                return;
+
+            var animation = convertPredefinedAnimationToAnimation(navi);
+
+            if (animation == null)
+                return;
+
+            lightingManager.SetDefaultCustomAnimation(animation);
+        }
+
+        private static Animation convertPredefinedAnimationToAnimation(PredefinedAnimation predefinedAnimation)
+        {
+            if (predefinedAnimation?.Preview == null)
+                return null;
+
+            var animation = new Animation(predefinedAnimation.ID, predefinedAnimation.Name)
+            {
+                Sequence = new List<Sequence>()
+            };
+
+            (animation.Sequence as List<Sequence>)?.AddRange(predefinedAnimation.Preview);
+
+            return animation;
+        }
+
+        #endregion Private Methods
+    }
+}
