@@ -101,7 +101,7 @@ namespace ELCSetup
 
         private void loaded(object sender, EventArgs e)
         {
-            processDevices();
+            BeginInvoke(new MethodInvoker(processDevices));
         }
     }
 }

@@ -7,10 +7,11 @@ using AWCC.FX.Core.Constant;
 using AWCC.FX.Core.Lighting;
 namespace ELCSetup.Classes
 {
-    public static class NotebooksWithKBOnlyAnimationSetupManager
+    public static partial class NotebooksWithKBOnlyAnimationSetupManager
     {
         public static void SaveAnimations(List<IDeviceManager> devices) {
             if (devices == null) return;
+            saveProfileAnimations(devices);
             var chassis = devices.FirstOrDefault(d => d.DeviceType == DeviceType.Mouse );
             var internalKeyboard = devices.FirstOrDefault(d => d.DeviceType == DeviceType.Keyboard);
             setDefaultAnimation(internalKeyboard, AnimationIDs.SPECTRUM_ID);

@@ -6,9 +6,9 @@ using AWCC.FX.Core.Lighting;
 
 namespace ELCSetup.Classes
 {
-    public static class NotebooksWithKBOnlyAnimationSetupManager
+    public static partial class NotebooksWithKBOnlyAnimationSetupManager
     {
-        public static void SaveAnimations(List<IDeviceManager> devices)
+        private static void saveProfileAnimations(List<IDeviceManager> devices)
         {
             IList<PredefinedAnimation> profileAnimationData = AnimationBuilder.GetProfileAnimationData(devices);
 
@@ -66,21 +66,6 @@ namespace ELCSetup.Classes
                 return;
 
             lightingManager.SetDefaultCustomAnimation(animation);
-        }
-
-        private static Animation convertPredefinedAnimationToAnimation(PredefinedAnimation predefinedAnimation)
-        {
-            if (predefinedAnimation?.Preview == null)
-                return null;
-
-            var animation = new Animation(predefinedAnimation.ID, predefinedAnimation.Name)
-            {
-                Sequence = new List<Sequence>()
-            };
-
-            (animation.Sequence as List<Sequence>)?.AddRange(predefinedAnimation.Preview);
-
-            return animation;
         }
 
         #endregion Private Methods
