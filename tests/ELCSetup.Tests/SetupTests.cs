@@ -16,13 +16,13 @@ namespace ELCSetup.Tests
     {
         static readonly string logFile = Path.Combine(Path.GetTempPath(), "ELCSetup.log");
 
-        static string animation(int id, string leds) => string.Format(
-            "{{\"ID\":{0},\"Name\":\"A{0}\",\"Preview\":[{{\"LEDs\":[{1}],\"Actions\":[{{\"Brightness\":50}}]}}],\"Brightness\":50,\"LEDs\":[{1}]}}",
-            id, leds);
+        static string animation(int id, string leds, bool preview) => string.Format(
+            "{{\"ID\":{0},\"Name\":\"A{0}\",{2}\"Brightness\":50,\"LEDs\":[{1}]}}",
+            id, leds, preview ? string.Format("\"Preview\":[{{\"LEDs\":[{0}],\"Actions\":[{{\"Brightness\":50}}]}}],", leds) : "");
 
-        static string device(string model, string type, uint color, string leds, int[] ids, string vid = "0x187C") => string.Format(
+        static string device(string model, string type, uint color, string leds, int[] ids, string vid = "0x187C", bool preview = true) => string.Format(
             "{{\"VID\":\"{0}\",\"Model\":\"{1}\",\"DeviceType\":\"{2}\",\"MacroModeProvider\":{{\"Colors\":[{3}]}},\"Animations\":[{4}]}}",
-            vid, model, type, color, string.Join(",", ids.Select(id => animation(id, leds))));
+            vid, model, type, color, string.Join(",", ids.Select(id => animation(id, leds, preview))));
 
         static readonly int[] notebookIDs = { 8, 19, 91, 92, 93, 94, 95, 96 };
 
@@ -116,6 +116,14 @@ namespace ELCSetup.Tests
                 "0x187C 0x0601_G5StdKB Mouse: PlayCustomizedPredifinedAnimation 91 A91 brightness:50 LEDs:1",
                 "0x187C 0x0601_G5StdKB Mouse: PlayCustomizedPredifinedAnimation 19 A19 brightness:50 LEDs:1" }, lines);
             Assert.Contains("waiting 2000 ms", log);
+
+            // without a chassis, or without a keyboard, it saves on the device that it has
+            var devices = describe(device("0x0601_G5StdKB", "Keyboard", 0xFF, "2", notebookIDs));
+            lines = run(() => NotebooksWithKBOnlyAnimationSetupManager.SaveAnimations(devices), out log);
+            Assert.Equal("0x187C 0x0601_G5StdKB Keyboard: SetDefaultCustomAnimation 8 A8 LEDs:2", lines.Last());
+            devices = describe(device("0x0601_G5StdKB", "Mouse", 0xFF0000, "1", notebookIDs));
+            lines = run(() => NotebooksWithKBOnlyAnimationSetupManager.SaveAnimations(devices), out log);
+            Assert.Equal(new[] { "91", "19" }, lines.Select(l => l.Split(' ')[4]));
         }
 
         [Fact]
@@ -130,6 +138,16 @@ namespace ELCSetup.Tests
             Assert.Equal(100, spectrum.Preview.Single().Actions.Single().Brightness);
             Assert.Equal(new[] { 4, 1 }, merged.Single(a => a.ID == 91).Preview.Single().LEDs);
             Assert.Null(AnimationBuilder.GetProfileAnimationData(new List<IDeviceManager>()));
+
+            // a device's animation without a preview, first or second
+            spectrum = AnimationBuilder.GetProfileAnimationData(describe(
+                device("0x0104", "Mouse", 1, "4", new[] { 8 }, preview: false), device("0x0104", "Keyboard", 1, "2", new[] { 8 }))).Single();
+            Assert.Null(spectrum.Preview);
+            Assert.Equal(100, spectrum.Brightness);
+            spectrum = AnimationBuilder.GetProfileAnimationData(describe(
+                device("0x0104", "Mouse", 1, "4", new[] { 8 }), device("0x0104", "Keyboard", 1, "2", new[] { 8 }, preview: false))).Single();
+            Assert.Equal(new[] { 4, 2 }, spectrum.LEDs);
+            Assert.Equal(new[] { 4 }, spectrum.Preview.Single().LEDs);
         }
     }
 }

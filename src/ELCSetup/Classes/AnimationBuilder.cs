@@ -63,7 +63,7 @@ namespace ELCSetup.Classes
                     (mergedPredefinedAnimation.LEDs as List<int>)?.AddRange(originalPredefinedAnimation.LEDs);
 
                     // merge preview LEDs
-                    if (mergedPredefinedAnimation.Preview.Count == 1)
+                    if (mergedPredefinedAnimation.Preview.Count == 1 && originalPredefinedAnimation.Preview?.Count > 0)
                     {
                         (mergedPredefinedAnimation.Preview[0].LEDs as List<int>)?.AddRange(originalPredefinedAnimation.Preview[0].LEDs);
                         mergedPredefinedAnimation.Preview[0].LEDs =
@@ -72,13 +72,13 @@ namespace ELCSetup.Classes
                     else
                     {
                         (mergedPredefinedAnimation.Preview as List<Sequence>)?.AddRange(originalPredefinedAnimation
-                            .Preview);
+                            .Preview ?? Enumerable.Empty<Sequence>());
                     }
                 }
 
                 // waves always at 100% brightness
                 mergedPredefinedAnimation.Brightness = 100;
-                foreach (var seq in mergedPredefinedAnimation.Preview)
+                foreach (var seq in mergedPredefinedAnimation.Preview ?? Enumerable.Empty<Sequence>())
                     foreach (var act in seq.Actions)
                         act.Brightness = 100;
             } // foreach (var originalPredefinedAnimation in originalPredefinedAnimations)

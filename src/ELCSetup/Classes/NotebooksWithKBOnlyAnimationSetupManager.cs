@@ -22,6 +22,7 @@ namespace ELCSetup.Classes
         } // public static void SaveAnimations(List<IDeviceManager> devices) {
 
         private static void setDefaultAnimation(IDeviceManager device, uint animationID) {
+            if (device == null) return;
             Result result1 = device.GetPredefinedAnimations(out var animations);
             if (result1 != Result.Ok || animations == null) return;
             var lightingManager = device.LightingManager;
@@ -35,6 +36,7 @@ namespace ELCSetup.Classes
 
         private static void savePowerAnimation(IList<PredefinedAnimation> animations, IDeviceManager device, uint animationID)
         {
+            if (device == null) return;
             var result1 = device.GetPredefinedAnimations(out var animations2);
             if (result1 != Result.Ok || animations2 == null) return;
             var lightingManager = device.LightingManager;
