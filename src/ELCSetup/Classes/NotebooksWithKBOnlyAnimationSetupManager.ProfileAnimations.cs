@@ -21,8 +21,8 @@ namespace ELCSetup.Classes
             if (lightingManager == null)
                 return;
 
-            setStartupAnimation(profileAnimationData, lightingManager, 8u);
-            setDefaultAnimation(profileAnimationData, lightingManager, 19u);
+            setStartupAnimation(profileAnimationData, lightingManager, AnimationIDs.SPECTRUM_ID);
+            setDefaultAnimation(profileAnimationData, lightingManager, AnimationIDs.STATIC_DEFAULT_BLUE_ID);
             saveMacroColors(AnimationBuilder.GetProfileMacroColorData(deviceManager), lightingManager);
         }
 
@@ -55,12 +55,12 @@ namespace ELCSetup.Classes
 
         private static void setDefaultAnimation(IList<PredefinedAnimation> animations, ILightingManager lightingManager, uint animationID)
         {
-            var navi = animations.FirstOrDefault(a => a.ID == animationID);
+            var predefinedAnimation = animations.FirstOrDefault(a => a.ID == animationID);
 
-            if (navi == null)
+            if (predefinedAnimation == null)
                 return;
 
-            var animation = convertPredefinedAnimationToAnimation(navi);
+            var animation = convertPredefinedAnimationToAnimation(predefinedAnimation);
 
             if (animation == null)
                 return;
