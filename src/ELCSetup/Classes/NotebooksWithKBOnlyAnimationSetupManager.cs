@@ -23,27 +23,27 @@ namespace ELCSetup.Classes
 
         private static void setDefaultAnimation(IDeviceManager device, uint animationID) {
             if (device == null) return;
-            Result result1 = device.GetPredefinedAnimations(out var animations);
-            if (result1 != Result.Ok || animations == null) return;
+            Result lightingResult = device.GetPredefinedAnimations(out var animations);
+            if (lightingResult != Result.Ok || animations == null) return;
             var lightingManager = device.LightingManager;
             if (lightingManager == null) return;
             var animation = animations.FirstOrDefault(a => a.ID == animationID);
             if (animation == null) return;
-            var animation2 = convertPredefinedAnimationToAnimation(animation);
-            if (animation2 == null) return;
-            var result2 = lightingManager.SetDefaultCustomAnimation(animation2);
+            var customAnimation = convertPredefinedAnimationToAnimation(animation);
+            if (customAnimation == null) return;
+            lightingManager.SetDefaultCustomAnimation(customAnimation);
         } // void setDefaultAnimation(IDeviceManager device, uint animationID)
 
         private static void savePowerAnimation(IList<PredefinedAnimation> animations, IDeviceManager device, uint animationID)
         {
             if (device == null) return;
-            var result1 = device.GetPredefinedAnimations(out var animations2);
-            if (result1 != Result.Ok || animations2 == null) return;
+            var lightingResult = device.GetPredefinedAnimations(out var deviceAnimations);
+            if (lightingResult != Result.Ok || deviceAnimations == null) return;
             var lightingManager = device.LightingManager;
             if (lightingManager == null) return;
-            var animation = animations2.FirstOrDefault(a => a.ID == animationID);
+            var animation = deviceAnimations.FirstOrDefault(a => a.ID == animationID);
             if (animation == null) return;
-            var result = lightingManager.PlayCustomizedPredifinedAnimation(animation);
+            lightingManager.PlayCustomizedPredifinedAnimation(animation);
         } // void savePowerAnimation(IList<PredefinedAnimation> animations, IDeviceManager device, uint animationID)
 
         private static Animation convertPredefinedAnimationToAnimation(PredefinedAnimation predefinedAnimation) {
