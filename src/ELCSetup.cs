@@ -53,10 +53,10 @@ namespace ELCSetup
         case "0x0901_Upsell": //desktop
         case "0x0809": //desktop
         case "0x0809_Upsell": //desktop
-        case "0x0" + "80A": //desktop
-        case "0x0" + "80A_Upsell": //desktop
-        case "0x0" + "80B": //desktop
-        case "0x0" + "80B_Upsell": //desktop
+        case "0x080A": //desktop
+        case "0x080A_Upsell": //desktop
+        case "0x080B": //desktop
+        case "0x080B_Upsell": //desktop
             waitForCommandsDelay = 3000;
             DesktopsAnimationSetupManager.SaveAnimations(allDevices);
             break;
@@ -93,7 +93,7 @@ namespace ELCSetup
     } // switch(chassisOrInternal.Model) {
     
     if (this.waitForCommandsDelay > 0) {
-      Logger.Log(string.Format("processDevices() waiting {0} ms", (object)this.waitForCommandsDelay));
+      Logger.Log(string.Format("processDevices() waiting {0} ms", this.waitForCommandsDelay));
       this.timer.Sleep(this.waitForCommandsDelay);
     } // if (this.waitForCommandsDelay > 0) {
     Close();
