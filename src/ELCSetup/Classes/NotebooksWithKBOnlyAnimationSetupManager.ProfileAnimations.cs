@@ -15,15 +15,15 @@ namespace ELCSetup.Classes
             if(profileAnimationData == null || !profileAnimationData.Any())
                 return;
 
-            var deviceManager = devices.FirstOrDefault(d => d.DeviceType == AWCC.FX.Core.Constant.DeviceType.Keyboard);
-            var lightingManager = deviceManager?.LightingManager;
+            var internalKeyboard = devices.FirstOrDefault(d => d.DeviceType == AWCC.FX.Core.Constant.DeviceType.Keyboard);
+            var lightingManager = internalKeyboard?.LightingManager;
 
             if (lightingManager == null)
                 return;
 
             setStartupAnimation(profileAnimationData, lightingManager, AnimationIDs.SPECTRUM_ID);
             setDefaultAnimation(profileAnimationData, lightingManager, AnimationIDs.STATIC_DEFAULT_BLUE_ID);
-            saveMacroColors(AnimationBuilder.GetProfileMacroColorData(deviceManager), lightingManager);
+            saveMacroColors(AnimationBuilder.GetProfileMacroColorData(internalKeyboard), lightingManager);
         }
 
         #region Private Methods
@@ -43,14 +43,14 @@ namespace ELCSetup.Classes
             if (animation == null)
                 return;
 
-            var newAnimation = new PredefinedAnimation(animation.ID, "BOOTUP", animation.Capabilities, animation.Direction, animation.Angle, animation.Preview)
+            var bootAnimation = new PredefinedAnimation(animation.ID, "BOOTUP", animation.Capabilities, animation.Direction, animation.Angle, animation.Preview)
             {
                 Brightness = animation.Brightness,
                 Duration = animation.Duration,
                 Tempo = animation.Tempo
             };
 
-            lightingManager.SetDefaultPredefinedAnimation(newAnimation);
+            lightingManager.SetDefaultPredefinedAnimation(bootAnimation);
         }
 
         private static void setDefaultAnimation(IList<PredefinedAnimation> animations, ILightingManager lightingManager, uint animationID)
